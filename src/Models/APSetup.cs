@@ -1,0 +1,9 @@
+namespace _288Download.Models
+{
+	public class APSetup
+	{
+		public string module;
+		public string type;
+		public string connection;
+	}
+}

@@ -1,0 +1,6 @@
+namespace _288Download.Models
+{
+    class Download
+    {
+    }
+}

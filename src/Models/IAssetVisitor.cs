@@ -1,0 +1,7 @@
+namespace _288Download.Models
+{
+	public interface IAssetVisitor
+	{
+		bool Visit(Asset asset);
+	}
+}

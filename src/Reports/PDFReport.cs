@@ -1,0 +1,28 @@
+using System.Drawing.Imaging;
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Android.OS;
+using Android.Provider;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Preferences;
+using _288Download.Adapters;
+using _288Download.Models;
+using _288Download.DB;
+using Android.Content.PM;
+using Android.Net;
+using Android.Graphics;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+namespace _288Download.Reports
+{
+    class PDFReport : IReport
+    {
+        public PDFReport()
+        {
+        }
+    }
+}
