@@ -43,8 +43,8 @@ namespace _288Download.Bluetooth
             this.socket = socket;
 
             thread = new DownloadThread(socket);
-            thread.Start();
             thread.dataReceived += new EventHandler<ReceivedDataEvent>(dataEventHandler);
+            thread.Start();
         }
 
         public void connectToDevice(string address)

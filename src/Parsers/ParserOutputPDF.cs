@@ -34,7 +34,7 @@ namespace _288Download.Parsers
             Java.Util.Locale locale_ = Resources.System.Configuration.Locale;
             if (locale_.Country == "US")
             {
-                pdf_ = new Document(PageSize.LETTER, 22.5f, 22.5f, 27.5f, 22.5f);
+                pdf_ = new Document(PageSize.Letter, 22.5f, 22.5f, 27.5f, 22.5f);
             }
             else
             {

@@ -1,7 +1,6 @@
 using System.Drawing.Imaging;
 using Android.App;
 using Android.Content;
-using Android.Media;
 using Android.OS;
 using Android.Provider;
 using Android.Runtime;
@@ -10,7 +9,6 @@ using Android.Widget;
 using Android.Preferences;
 using _288Download.Adapters;
 using _288Download.Models;
-using _288Download.DB;
 using Android.Content.PM;
 using Android.Net;
 using Android.Graphics;

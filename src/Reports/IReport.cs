@@ -1,0 +1,6 @@
+namespace _288Download.Reports
+{
+    public interface IReport
+    {
+    }
+}

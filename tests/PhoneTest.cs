@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using PhoneHost;
+using UglyToad.PdfPig;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /* drives the app on the stand-in phone as a user does, in a PHONE_DIR of its own */
+    public abstract class PhoneTest : IDisposable
+    {
+        protected readonly string dir = Directory.CreateTempSubdirectory("phone").FullName;
+        private readonly StringWriter output = new StringWriter();
+        protected Phone phone;
+
+        protected string printed
+        {
+            get { lock (output) { return output.ToString(); } }
+        }
+
+        protected string screen
+        {
+            get { return phone.Ui(phone.Screen); }
+        }
+
+        protected string reports
+        {
+            get { return Path.Combine(dir, "external/Ralrorex/288Download/pdf"); }
+        }
+
+        /* a paired 288+ for each download given (a null download: a device that is off) */
+        protected void pair(params string[] downloads)
+        {
+            File.WriteAllLines(Path.Combine(dir, "bluetooth.txt"), downloads.Select((d, i) => "Ralrorex 288+ " + i + ",00:11:22:33:44:0" + i + ",device" + i + ".txt"));
+            for (int i = 0; i < downloads.Length; i++)
+            {
+                if (downloads[i] != null)
+                {
+                    File.WriteAllText(Path.Combine(dir, "device" + i + ".txt"), downloads[i], System.Text.Encoding.Latin1);
+                }
+            }
+        }
+
+        protected void start()
+        {
+            phone = Phone.Start(typeof(_288Download.MainActivity).Assembly, dir, TextWriter.Synchronized(output));
+        }
+
+        /* a first run: help, then the device list, where the first device is chosen */
+        protected void startOnMain()
+        {
+            start();
+            waitFor("HelpActivity");
+            run("click btContinue", "item lvDevices 0");
+            waitFor("tvDeviceName");
+        }
+
+        protected void run(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                phone.Command(command);
+            }
+        }
+
+        protected void waitFor(string text, int seconds = 20)
+        {
+            for (int i = 0; i < seconds * 20 && !(screen + printed).Contains(text); i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Contains(text, screen + printed);
+        }
+
+        /* download from the first device, then the signature screen is answered by the commands given */
+        protected string download(params string[] signing)
+        {
+            run("click btDownload");
+            waitFor("SignatureActivity");
+            run(signing);
+            waitFor("toast: ");
+            Thread.Sleep(200);
+            return Directory.GetFiles(reports).SingleOrDefault();
+        }
+
+        protected static string pdfText(string file)
+        {
+            using (PdfDocument document = PdfDocument.Open(file))
+            {
+                return string.Join(" ", document.GetPages().SelectMany(page => page.GetWords()).Select(word => word.Text));
+            }
+        }
+
+        public void Dispose()
+        {
+            phone?.Command("quit");
+            Directory.Delete(dir, true);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests : PhoneTest
+    {
+        [Fact]
+        public void FirstRunGoesThroughHelpAndDeviceListThenLaterStartsOpenTheMainScreen()
+        {
+            pair("", "");
+            start();
+            waitFor("HelpActivity");
+            run("click btContinue");
+            Assert.Contains("lvDevices 1: Ralrorex 288+ 1 | 00:11:22:33:44:01", screen);
+            run("item lvDevices 1");
+            waitFor("tvDeviceName: Ralrorex 288+ 1");
+            run("quit");
+
+            start();
+            waitFor("tvDeviceName: Ralrorex 288+ 1");
+            Assert.DoesNotContain("HelpActivity", screen);
+        }
+    }
+}
