@@ -17,6 +17,16 @@ namespace Tests
         private readonly StringWriter output = new StringWriter();
         protected Phone phone;
 
+        /* what a 288+ sends: two assets with tests of each kind, one not stored */
+        protected const string download3 = "Date,01/12/2026\nID,ASSET-001\nRalrorex 288+,SN12345\nService Code,SC01\nSite,Main Hospital\n"
+            + "Location,Ward 3\nMake,Acme\nModel,Infuse 2000\nDescription,Infusion pump\nSerial No,IP-998\nClient,City Health\n"
+            + "AP,1,BF,Single\nUser,J Smith\nTest Sequence,Class I BF\nVisual,Mains Normal,SFC None,,Pass,\n"
+            + "Earth Bond 100mA,Mains Normal,SFC None,0.05,Pass,0.20,Ohm\nInsulation 500V,Mains Normal,SFC None,>200,Pass,2.0,MOhm\n"
+            + "Earth Leakage,Mains Normal,SFC Open Neutral,120,Pass,1000,?A\nPolarity,Mains Normal,SFC None,,,Correct\n"
+            + "Line Voltage,Mains Normal,SFC None,230.1,,,V\nUser Test,Normal None,V,12.0,Fail,15.0\nComment,Checked,Case cracked,,\nStatus,Fail\n\n"
+            + "Not Stored\n\nDate,02/12/2026\nID,ASSET-002\nRalrorex 288+,SN12345\nDescription,Monitor\n"
+            + "Enclosure Leakage Normal,Mains Reverse,SFC Open Earth,35,Pass,500,?A\nStatus,Pass\n\nEND OF DATA\n";
+
         protected string printed
         {
             get { lock (output) { return output.ToString(); } }
@@ -76,14 +86,20 @@ namespace Tests
             Assert.Contains(text, screen + printed);
         }
 
-        /* download from the first device, then the signature screen is answered by the commands given */
+        /* downloads from the chosen device; the signature screen is answered by the commands given */
         protected string download(params string[] signing)
         {
-            run("click btDownload");
-            waitFor("SignatureActivity");
+            int toasts = printed.Split("toast: ").Length;
+            if (!screen.Contains("SignatureActivity"))
+            {
+                run("click btDownload");
+                waitFor("SignatureActivity");
+            }
             run(signing);
-            waitFor("toast: ");
-            Thread.Sleep(200);
+            for (int i = 0; i < 400 && printed.Split("toast: ").Length == toasts; i++)
+            {
+                Thread.Sleep(50);
+            }
             return Directory.GetFiles(reports).SingleOrDefault();
         }
 
