@@ -190,7 +190,7 @@ namespace Android.App
                 throw new InvalidOperationException("the dialog has no button '" + text + "'");
             }
             Dismiss();
-            buttons[which].Value?.Invoke(this, new DialogClickEventArgs(-1 - which));
+            buttons[which].Value?.Invoke(this, new DialogClickEventArgs());
         }
 
         public class Builder
@@ -328,12 +328,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     [Flags]

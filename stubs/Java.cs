@@ -203,11 +203,10 @@ namespace Java.Util
 {
     public class UUID : Java.Lang.Object
     {
-        private Guid value;
-
         public static UUID FromString(string name)
         {
-            return new UUID { value = Guid.Parse(name) };
+            Guid.Parse(name);
+            return new UUID();
         }
     }
 

@@ -207,8 +207,6 @@ namespace Android.Widget
             public ItemLongClickEventArgs(int position) : base(position)
             {
             }
-
-            public bool Handled { get; set; } = true;
         }
     }
 
