@@ -53,6 +53,7 @@ namespace Tests
             Assert.DoesNotContain("SHORT", text);
 
             File.WriteAllText(Path.Combine(dir, "device0.txt"), "Not Stored\n\nEND OF DATA\n");
+            run("wait 1.1");
             download("click SaveButton", "press Continue");
             Assert.Single(Directory.GetFiles(reports));
             Assert.Contains("toast: No stored test in the download: no report made", printed);
