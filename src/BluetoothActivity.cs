@@ -27,6 +27,14 @@ namespace _288Download
             SetContentView(Resource.Layout.BluetothActivityLayout);
             btSettings = FindViewById<Button>(Resource.Id.btBluetoothSettings);
             setFonts();
+
+            /*assign event handler
+             * click on an item in devices list sets the chosen program as device to connect with */
+            FindViewById<ListView>(Resource.Id.lvDevices).ItemClick += deviceList_ItemClick;
+            btSettings.Click += delegate
+            {
+                openBluetoothSettings();
+            };
         }
 
         protected override void OnResume()
@@ -58,14 +66,6 @@ namespace _288Download
 
             BluetoothDeviceArrayAdapter adapter = new BluetoothDeviceArrayAdapter(this, getPairedDevies());
             deviceList.Adapter = adapter;
-
-            /*assign event handler
-             * click on an item in devices list sets the chosen program as device to connect with */
-            deviceList.ItemClick += deviceList_ItemClick;
-            btSettings.Click += delegate
-            {
-                openBluetoothSettings();
-            };
         }
 
         private void backClick(object sender, EventArgs e)

@@ -137,7 +137,6 @@ namespace PhoneHost
             if (intent.Component == null)
             {
                 Out.WriteLine("system screen: " + intent.Action);
-                return;
             }
             if ((intent.Flags & ActivityFlags.ClearTask) != 0)
             {
@@ -152,7 +151,7 @@ namespace PhoneHost
                 Top.IsFinishing = true;
                 stack.Remove(Top);
             }
-            var activity = (Activity)Activator.CreateInstance(intent.Component);
+            var activity = (Activity)Activator.CreateInstance(intent.Component ?? typeof(SystemScreen));
             activity.Intent = intent;
             activity.caller = requestCode >= 0 ? from as Activity : null;
             activity.requestCode = requestCode;
@@ -279,11 +278,17 @@ namespace PhoneHost
             }
             else
             {
-                text.AppendLine("== " + (Top.GetType().GetCustomAttribute<ActivityAttribute>()?.Label ?? Top.GetType().Name) + " ==");
+                text.AppendLine("== " + (Top is SystemScreen ? "system screen: " + Top.Intent.Action : Top.GetType().GetCustomAttribute<ActivityAttribute>()?.Label ?? Top.GetType().Name) + " ==");
                 Top.content?.describe(text);
             }
             dialog?.describe(text);
             return text.ToString();
+        }
+
+        /* a screen of the system (the Bluetooth settings, the request to turn Bluetooth on): it stands over
+           the app, shows no view of it, and back closes it, giving Canceled to a screen that asked for a result */
+        private class SystemScreen : Activity
+        {
         }
 
         /* the UI thread: one loop that runs what is posted to it, in order */

@@ -14,8 +14,8 @@ namespace Tests
             pair("", "");
             startOnMain();
             run("click btSettings", "click llSetBT", "click btBluetoothSettings");
-            Assert.Contains("system screen: android.settings.BLUETOOTH_SETTINGS", printed);
-            run("item lvDevices 1");
+            Assert.Contains("system screen: android.settings.BLUETOOTH_SETTINGS", screen);
+            run("back", "item lvDevices 1");
             Assert.Contains("tvSettings", screen);
             run("back");
             Assert.Contains("tvDeviceName: Ralrorex 288+ 1", screen);

@@ -20,5 +20,19 @@ namespace Tests
             waitFor("tvDeviceName: Ralrorex 288+ 1");
             Assert.DoesNotContain("HelpActivity", screen);
         }
+
+        [Fact]
+        public void DeviceChosenAfterTheBluetoothSettingsOpensOneMainScreen()
+        {
+            pair("", "");
+            start();
+            waitFor("HelpActivity");
+            run("click btContinue", "click btBluetoothSettings");
+            Assert.Contains("== system screen: android.settings.BLUETOOTH_SETTINGS ==", screen);
+            run("back", "item lvDevices 1");
+            waitFor("tvDeviceName: Ralrorex 288+ 1");
+            run("back");
+            waitFor("app closed");
+        }
     }
 }

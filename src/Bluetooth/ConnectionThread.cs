@@ -46,6 +46,9 @@ namespace _288Download.Bluetooth
                     { // This is a fallback for older devices
                         socket = (BluetoothSocket)device.Class.GetMethod("createRfcommSocket", new Class[] { Class.FromType(typeof(Java.Lang.Integer)) }).Invoke(device, 1);
                         socket.Connect();
+                        status = 1;
+                        connectionComplete?.Invoke(this, new BluetoothEventArgs(status)); //Sending event to adapter
+                        connection.onConnect(socket);
                     }
                     catch (Java.Lang.Exception e2)
                     {
