@@ -72,7 +72,7 @@ namespace _288Download
             System.IO.Directory.CreateDirectory(ContextCompat.GetExternalFilesDirs(this.ApplicationContext, null)[0].Path + "/Ralrorex/288Download/image");
             using (Stream bitmap = await signatureView.GetImageStreamAsync(SignatureImageFormat.Png, Color.Black, Color.White, 1, true, true))
             {
-                using (var dest = System.IO.File.OpenWrite(file))
+                using (var dest = System.IO.File.Create(file))
                 {
                     await bitmap.CopyToAsync(dest);
                     Intent returnIntent = new Intent();
@@ -82,11 +82,11 @@ namespace _288Download
                 }
             }
         }
-        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        public override async void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
             if (requestCode == 1 && grantResults.Length > 0 && grantResults[0] == Permission.Granted)
             {
-                saveSignature();
+                await saveSignature();
             }
         }
     }

@@ -1,5 +1,6 @@
 /* Stand-in for Android.Print and the phone's print service: a job is laid out and written by the
-   app's PrintDocumentAdapter into PHONE_DIR/printer/<job name>, and the printer says what it got. */
+   app's PrintDocumentAdapter into PHONE_DIR/printer/<job name>, and the printer says what it got (a job
+   that the app neither finishes nor fails waits, as on a phone). */
 using System.IO;
 using Android.OS;
 using PhoneHost;
@@ -70,10 +71,16 @@ namespace Android.Print
         public class WriteResultCallback : Java.Lang.Object
         {
             internal bool finished;
+            internal string failed;
 
             public void OnWriteFinished(PageRange[] pages)
             {
                 finished = true;
+            }
+
+            public void OnWriteFailed(string error)
+            {
+                failed = error;
             }
 
             public void OnWriteCancelled()
@@ -100,7 +107,7 @@ namespace Android.Print
             {
                 documentAdapter.OnWrite(new[] { PageRange.AllPages }, destination, new CancellationSignal(), write);
             }
-            Phone.Current.Out.WriteLine("print job " + printJobName + ": " + (write.finished ? "the printer got " + new FileInfo(file).Length + " bytes" : "failed"));
+            Phone.Current.Out.WriteLine("print job " + printJobName + ": " + (write.finished ? "the printer got " + new FileInfo(file).Length + " bytes" : write.failed != null ? "failed: " + write.failed : "waits for the app"));
         }
     }
 }

@@ -104,6 +104,14 @@ namespace Tests
         }
 
         [Fact]
+        public void LastAssetWithNoEmptyLineAfterItIsLaidOut()
+        {
+            var output = new Assets();
+            Assert.True(new ParserCSVFull().Parse(file("ID,A1\nRalrorex 288+,SN1\nStatus,Pass\n\nID,A2\nRalrorex 288+,SN1\nStatus,Pass\nEND OF DATA\n"), output));
+            Assert.Equal(new[] { "A1", "A2" }, output.laidOut.ConvertAll(asset => asset.id));
+        }
+
+        [Fact]
         public void EndOfDataIsFoundInEveryLanguageAndTellsTheLanguage()
         {
             Assert.True(LanguageHelper.CheckEndOfData("Status,Pass\r\n\r\nFin des données\r\n"));

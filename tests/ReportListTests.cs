@@ -25,6 +25,11 @@ namespace Tests
             run("item lvFiles 1");
             Assert.Contains("print job b.pdf: the printer got 30012 bytes", printed);
             Assert.Equal(File.ReadAllBytes(Path.Combine(reports, "b.pdf")), File.ReadAllBytes(Path.Combine(dir, "printer/b.pdf")));
+
+            /* a report removed while it is listed: the print job is told that it failed */
+            File.Delete(Path.Combine(reports, "a.pdf"));
+            run("item lvFiles 2");
+            Assert.Contains("print job a.pdf: failed: ", printed);
         }
 
         [Fact]

@@ -56,6 +56,7 @@ namespace _288Download.Adapters
             catch (Exception e)
             {
                 System.Console.Write(e.Message);
+                callback.OnWriteFailed(e.Message);
             }
             finally
             {

@@ -33,7 +33,13 @@ namespace _288Download.Bluetooth
                         {
                             Array.Resize(ref buffer, buffer.Length * 2);
                         }
-                        buffer[byteCount] = (byte)inputStream.ReadByte();
+                        int read = inputStream.ReadByte();
+                        if (read == -1)
+                        {
+                            /* the device closed the connection */
+                            break;
+                        }
+                        buffer[byteCount] = (byte)read;
                         if (buffer[byteCount] == System.Convert.ToByte(10))
                         {
                             byte[] buf = buffer;
@@ -54,6 +60,8 @@ namespace _288Download.Bluetooth
                         System.Console.Write(e.Message);
                         inputStream.Flush();
                         buffer = new byte[2048];
+                        /* a socket that fails to read is closed */
+                        running = false;
                     }
 
                 }

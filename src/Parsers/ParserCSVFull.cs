@@ -493,7 +493,8 @@ namespace _288Download.Parsers
                     string read_line;
                     Asset asset = null;
                     List<string> assetdata = new List<string>();
-                    while ((read_line = sr.ReadLine()) != null)
+                    /* at the end of the file, an empty line closes the last block */
+                    while ((read_line = sr.ReadLine() ?? (assetdata.Count > 0 ? "" : null)) != null)
                     {
                         if (read_line.Length > 0)
                         {

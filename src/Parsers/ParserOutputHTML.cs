@@ -110,6 +110,7 @@ namespace _288Download.Parsers
                 }
             }
 
+            ret = true;
             return ret;
         }
 

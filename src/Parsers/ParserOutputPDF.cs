@@ -132,12 +132,15 @@ namespace _288Download.Parsers
             {
                 pdf_.Close();
                 writer.Close();
-                fs.Close();
                 addErr = true;
             }
             catch (Exception e)
             {
                 Console.Write(e.Message);
+            }
+            finally
+            {
+                fs.Close();
             }
             return addErr;
         }
