@@ -60,7 +60,7 @@ namespace _288Download
             return path;
         }
 
-        /*the header logo that MyHandler puts on every report page*/
+        /*the header logo that PDFPageEventHandler puts on every report page*/
         private void copyLogo()
         {
             string logo = folder("image") + "/pdfImageNew.png";

@@ -42,7 +42,7 @@ namespace _288Download.Parsers
             }
             writer = PdfWriter.GetInstance(pdf_, fs);
             pdf_.Open();
-            MyHandler event_ = new MyHandler(context);
+            PDFPageEventHandler event_ = new PDFPageEventHandler(context);
             writer.PageEvent = event_;
             event_.OnStartPage(writer, pdf_);
         }

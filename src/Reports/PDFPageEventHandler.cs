@@ -8,11 +8,11 @@ using System.IO;
 
 namespace _288Download.Reports
 {
-    public class MyHandler : PdfPageEventHelper
+    public class PDFPageEventHandler : PdfPageEventHelper
     {
         Context context;
 
-        public MyHandler(Context c)
+        public PDFPageEventHandler(Context c)
         {
             context = c;
         }
