@@ -85,8 +85,7 @@ namespace _288Download
         private void deviceList_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             BluetoothDevice device = (BluetoothDevice)deviceList.Adapter.GetItem(e.Position);
-            Context context = ApplicationContext;
-            var editor = PreferenceManager.GetDefaultSharedPreferences(context).Edit();
+            var editor = PreferenceManager.GetDefaultSharedPreferences(ApplicationContext).Edit();
             editor.PutString("device_name", device.Name);
             editor.PutString("device_address", device.Address);
             editor.Apply();

@@ -29,8 +29,7 @@ namespace _288Download
             {
                 Log.Debug("288Download", "Start");
 
-                var preferenceActivity = ApplicationContext;
-                var prefs = PreferenceManager.GetDefaultSharedPreferences(preferenceActivity);
+                var prefs = PreferenceManager.GetDefaultSharedPreferences(ApplicationContext);
                 bool firstRun = prefs.GetBoolean("FirstTime", true);
 
                 Log.Debug("288Download", "got prefs");

@@ -57,7 +57,7 @@ namespace _288Download.Bluetooth
                 {
                     try
                     {
-                        if (device.Address.ToString().Equals(address))
+                        if (device.Address.Equals(address))
                         {
                             connection = new ConnectionThread(device, this);
                             connection.connectionComplete += new EventHandler<BluetoothEventArgs>(connectionEventHandler);
@@ -86,7 +86,7 @@ namespace _288Download.Bluetooth
 
         private void showErrorDialog()
         { //Displays bluetooth error
-            AlertDialog.Builder builder = new AlertDialog.Builder((Activity)mContext);
+            AlertDialog.Builder builder = new AlertDialog.Builder(mContext);
             builder.SetMessage(Resource.String.bluetooth_error_message);
             builder.SetTitle(Resource.String.bluetooth_error_title);
             builder.SetPositiveButton(Resource.String.ok, (dialog, id) =>

@@ -40,10 +40,9 @@ namespace _288Download.Bluetooth
                             break;
                         }
                         buffer[byteCount] = (byte)read;
-                        if (buffer[byteCount] == System.Convert.ToByte(10))
+                        if (buffer[byteCount] == 10)
                         {
-                            byte[] buf = buffer;
-                            var receivedText = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(buf, 0, buf.Length).TrimEnd('\0');
+                            var receivedText = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(buffer, 0, buffer.Length).TrimEnd('\0');
                             byteCount = 0;
                             inputStream.Flush();
                             buffer = new byte[1024];

@@ -18,8 +18,6 @@ namespace _288Download.Parsers
         {
             ITestResult testResult = null;
 
-            string PASS = context.Resources.GetString(Resource.String.downloader_testresult_pass);
-
             try
             {
                 var dicttype = testDescMap[fields[0].Trim()];
@@ -311,8 +309,6 @@ namespace _288Download.Parsers
 
         private bool IsTestResult(string type)
         {
-            var truc = type.Trim();
-
             return testDescMap.ContainsKey(type.Trim());
         }
 
@@ -426,7 +422,6 @@ namespace _288Download.Parsers
                     splitdata = SplitCSV(assetdata[i]);
                 }
 
-                String emptyTemplate = context.Resources.GetString(Resource.String.downloader_testsequence);
                 if (splitdata[0].Trim().Equals(context.Resources.GetString(Resource.String.downloader_testsequence), StringComparison.OrdinalIgnoreCase) && splitdata.Length >= 2)
                 {
                     asset.testsequence = splitdata[1];

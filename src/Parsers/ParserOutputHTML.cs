@@ -47,7 +47,7 @@ namespace _288Download.Parsers
 
         public bool newPage()
         {
-            return !true;
+            return false;
         }
 
         public bool Write(Stream stream)

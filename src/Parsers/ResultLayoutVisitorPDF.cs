@@ -27,14 +27,11 @@ namespace _288Download.Parsers
             pdf_ = PDF;
 
             BaseFont regularBase = BaseFont.CreateFont(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "/Montserrat-Regular.ttf", BaseFont.CP1250, true);
-            BaseFont boldbase = BaseFont.CreateFont(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "/Montserrat-Bold.ttf", BaseFont.CP1250, true);
 
-            PdfPTable table = new PdfPTable(6);
+            testTypeTable = new PdfPTable(6);
 
             float[] widths = new float[] { 1.7f, 0.75f, 1.15f, 0.65f, 1.25f, .5f};
-            table.SetWidths(widths);
-            
-            testTypeTable = table;
+            testTypeTable.SetWidths(widths);
 
             thisContext = context;
 
@@ -81,12 +78,10 @@ namespace _288Download.Parsers
 
         public void resetResultsTable()
         {
-            PdfPTable table = new PdfPTable(6);
+            testTypeTable = new PdfPTable(6);
             
             float[] widths = new float[] { 1.7f, 0.75f, 1.15f, 0.65f, 1.25f, .5f};
-            table.SetWidths(widths);
-            
-            testTypeTable = table;
+            testTypeTable.SetWidths(widths);
            
             pdf_.Add(new iTextSharp.text.Paragraph(50.0f, "\u00A0"));
         }

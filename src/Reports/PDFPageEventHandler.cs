@@ -105,14 +105,11 @@ namespace _288Download.Reports
             cb.AddTemplate(template, 0f, 10);
 
             /*display customer logo if available*/
-            Java.IO.File file = new Java.IO.File(customerLogoPath);
             if (File.Exists(customerLogoPath))
             {
                 iTextSharp.text.Image imgCustomer = iTextSharp.text.Image.GetInstance(customerLogoPath);
                 imgCustomer.ScaleAbsolute(80, 45);
                 imgCustomer.SetAbsolutePosition(page.Width - 80 - 20, page.Height - 45 - 10);
-                float height = imgCustomer.Height;
-                float width = imgCustomer.Width;
                 document.Add(imgCustomer);
             }
             base.OnStartPage(writer, document);
