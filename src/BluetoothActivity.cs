@@ -93,8 +93,8 @@ namespace _288Download
             Boolean firstRun = Intent.GetBooleanExtra("firstRun", false);
             if (firstRun)
             {
-                var weightIntent = new Intent(this, typeof(MainActivity));
-                StartActivity(weightIntent);
+                var mainIntent = new Intent(this, typeof(MainActivity));
+                StartActivity(mainIntent);
             }
             Finish();
         }

@@ -66,7 +66,7 @@ namespace _288Download
 
         private async Task saveSignature()
         {
-            /*save signature and return to WeighingActivity class*/
+            /*save signature and return to MainActivity class*/
             string path = ContextCompat.GetExternalFilesDirs(this.ApplicationContext, null)[0].Path + "/Ralrorex/288Download/image";
             var file = Path.Combine(path, "signature.png");
             System.IO.Directory.CreateDirectory(ContextCompat.GetExternalFilesDirs(this.ApplicationContext, null)[0].Path + "/Ralrorex/288Download/image");

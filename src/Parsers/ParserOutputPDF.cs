@@ -58,8 +58,8 @@ namespace _288Download.Parsers
             // custom fonts for PDF
             BaseFont regularFont_ = BaseFont.CreateFont(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Montserrat-Regular.ttf", BaseFont.CP1250, true);
             BaseFont boldFont_ = BaseFont.CreateFont(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Montserrat-Bold.ttf", BaseFont.CP1250, true); 
-            Font assethubFont_ = new Font(boldFont_, 12.5f, Font.NORMAL, new Color(0, 156, 222));
-            Paragraph title = new Paragraph(thisContext.GetString(Resource.String.asset_audit_report), assethubFont_);
+            Font titleFont_ = new Font(boldFont_, 12.5f, Font.NORMAL, new Color(0, 156, 222));
+            Paragraph title = new Paragraph(thisContext.GetString(Resource.String.asset_audit_report), titleFont_);
             title.SpacingAfter = 10;
             title.Alignment = Element.ALIGN_CENTER;
             pdf_.Add(title);
@@ -73,13 +73,13 @@ namespace _288Download.Parsers
                 float[] companywidths_ = new float[] {1f, 1f};
                 table.SetWidths(companywidths_);
                 Font detailFont_ = new Font(regularFont_, 9.5f, Font.NORMAL, Color.BLACK);
-                PdfPCell emptyCell_ = new PdfPCell(new Phrase(thisContext.Resources.GetString(Resource.String.report_for), detailFont_));
-                emptyCell_.Border = PdfPCell.NO_BORDER;
-                emptyCell_.HorizontalAlignment = Element.ALIGN_RIGHT;
-                PdfPCell reportCell_ = new PdfPCell(new Phrase(companyName_, detailFont_));
-                reportCell_.Border = PdfPCell.NO_BORDER;
-                table.AddCell(emptyCell_);
-                table.AddCell(reportCell_);
+                PdfPCell reportForCell_ = new PdfPCell(new Phrase(thisContext.Resources.GetString(Resource.String.report_for), detailFont_));
+                reportForCell_.Border = PdfPCell.NO_BORDER;
+                reportForCell_.HorizontalAlignment = Element.ALIGN_RIGHT;
+                PdfPCell companyNameCell_ = new PdfPCell(new Phrase(companyName_, detailFont_));
+                companyNameCell_.Border = PdfPCell.NO_BORDER;
+                table.AddCell(reportForCell_);
+                table.AddCell(companyNameCell_);
                 // address one
                 if (addressOne_.Trim().Length > 0)
                 {
@@ -127,12 +127,12 @@ namespace _288Download.Parsers
 
         public bool Write(Stream stream)
         {
-            bool addErr = false;
+            bool ret = false;
             try
             {
                 pdf_.Close();
                 writer.Close();
-                addErr = true;
+                ret = true;
             }
             catch (Exception e)
             {
@@ -142,7 +142,7 @@ namespace _288Download.Parsers
             {
                 fs.Close();
             }
-            return addErr;
+            return ret;
         }
     }
 }
