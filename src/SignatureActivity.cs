@@ -48,7 +48,7 @@ namespace _288Download
                 else
                 {
                     /*check permissions*/
-                    if ((int) Build.VERSION.SdkInt < 23)
+                    if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                     {
                         await saveSignature();
                     }

@@ -620,6 +620,10 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        JellyBeanMr1 = 17,
+        Lollipop = 21,
+        M = 23,
+        N = 24,
         P = 28
     }
 

@@ -26,7 +26,7 @@ namespace _288Download.Bluetooth
             mContext = c;
             mActivity = c;
 
-            if ((int)Build.VERSION.SdkInt <= 21)
+            if (Build.VERSION.SdkInt <= BuildVersionCodes.Lollipop)
             {
                 adapter = BluetoothAdapter.DefaultAdapter;
             }

@@ -111,12 +111,12 @@ namespace _288Download.Helpers
             var resources = context.Resources;
             var configuration = new Configuration(resources.Configuration);
 
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 configuration.Locales = LocaleList.ForLanguageTags(newLocale);
                 resources.UpdateConfiguration(configuration, resources.DisplayMetrics);
             }
-            else if ((int)Build.VERSION.SdkInt >= 17)
+            else if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBeanMr1)
             {
                 configuration.SetLocale(localeJava);
                 context = context.CreateConfigurationContext(configuration);
